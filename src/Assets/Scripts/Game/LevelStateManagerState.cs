@@ -1,0 +1,28 @@
+namespace Assets.Scripts.Game
+{
+    /// <summary>
+    /// States for the LevelStateManager
+    /// </summary>
+    public enum LevelStateManagerState
+    {
+        /// <summary>
+        /// Level has not started yet
+        /// </summary>
+        Uninitialized,
+
+        /// <summary>
+        /// Waiting for new popcorn to be spawned
+        /// </summary>
+        AwaitingDetection,
+
+        /// <summary>
+        /// Checking for movement of popcorn
+        /// </summary>
+        CheckingStability,
+
+        /// <summary>
+        /// Level is finished
+        /// </summary>
+        Finished
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Assets.Scripts.Game
+{
+    /// <summary>
+    /// Reports an integer change with both the old and new value.
+    /// </summary>
+    public class ValueChangedEventArgs : EventArgs
+    {
+        public ValueChangedEventArgs(int previousValue, int newValue)
+        {
+            PreviousValue = previousValue;
+            NewValue = newValue;
+        }
+
+        public int PreviousValue { get; private set; }
+
+        public int NewValue { get; private set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.General
+{
+    class PopcornEmitter
+    {
+    }
+}
