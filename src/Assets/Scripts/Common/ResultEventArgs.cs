@@ -10,10 +10,10 @@ namespace Assets.Scripts.Common
         public ResultEventArgs()
             : this(ResultStatus.None) { }
         /// <summary>
-        /// true maps to Ok and false maps to Error.
+        /// true maps to Success and false maps to Failure.
         /// </summary>
         public ResultEventArgs(bool success)
-            : this(success ? ResultStatus.Ok : ResultStatus.Error) { }
+            : this(success ? ResultStatus.Success : ResultStatus.Failure) { }
         public ResultEventArgs(ResultStatus status)
             : this(status, null)
         {
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Common
             Message = string.Empty;
         }
         public ResultEventArgs(bool success, object result)
-            : this(success ? ResultStatus.Ok : ResultStatus.Error, result)
+            : this(success ? ResultStatus.Success : ResultStatus.Failure, result)
         {
             Obj = result;
         }

@@ -11,11 +11,11 @@ namespace Assets.Scripts.Game
         }
 
         /// <summary>
-        /// Always returns true, so the desktop retry button is chosen whenever it starts active.
+        /// True unless the game runs on a mobile platform.
         /// </summary>
         public static bool IsOnDesktopPlatform()
         {
-            return true;
+            return !UnityEngine.Application.isMobilePlatform;
         }
     }
 }

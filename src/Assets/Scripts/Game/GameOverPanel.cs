@@ -131,6 +131,7 @@ namespace Assets.Scripts.Game
 					ShowTapToContinue ();
 					break;
 				case LevelOverReason.InsuffiecentPopcorn:
+				case LevelOverReason.Timeout:
 					Footer.text = "Not enough popcorn";
 					// Keeps the reason text up for 4 seconds before swapping in the retry prompt.
 					Invoke ("ShowTapToContinue", 4f);

@@ -8,6 +8,7 @@ namespace Assets.Scripts.Game
         None,
         InsuffiecentPopcorn,
         PopcornOverflow,
-        Retry
+        Retry,
+        Timeout
     }
 }

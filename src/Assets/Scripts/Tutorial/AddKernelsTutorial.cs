@@ -77,9 +77,9 @@ namespace Assets.Scripts.Tutorial
 
         public void SetState(LevelResultEventArgs levelResultEventArgs)
         {
-            // Null or NotOver means no mistake: the bubble and character are hidden and the
+            // Null or None means no mistake: the bubble and character are hidden and the
             // startup clip is queued.
-            if (levelResultEventArgs == null || levelResultEventArgs.LevelOverReason == LevelOverReason.NotOver)
+            if (levelResultEventArgs == null || levelResultEventArgs.LevelOverReason == LevelOverReason.None)
             {
                 AudioSource.clip = StartupAudioClip;
                 SpeechBubble.gameObject.SetActive(false);
@@ -103,6 +103,7 @@ namespace Assets.Scripts.Tutorial
                 switch (levelResultEventArgs.LevelOverReason)
                 {
                     case LevelOverReason.InsuffiecentPopcorn:
+                    case LevelOverReason.Timeout:
                         SpeechBubbleText.text = "Not enough! Press and hold longer.";
                         break;
                     case LevelOverReason.PopcornOverflow:

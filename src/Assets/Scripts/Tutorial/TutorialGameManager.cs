@@ -120,7 +120,7 @@ namespace Assets.Scripts.Tutorial
                 GlobalConstants.ScreenAreaInUnits.size.x / 2);
 
             // Add a stove
-            CurrentStove = StoveManager.AddNewStove();
+            CurrentStove = StoveManager.AddNewStove(0);
             // Only touches inside the new stove's collider are detected.
             PopcornManager.SetTouchDetectionArea(CurrentStove.GetComponentInChildren<BoxCollider2D>());
 
@@ -128,7 +128,7 @@ namespace Assets.Scripts.Tutorial
             if (ActivePot != null)
                 Destroy(ActivePot.gameObject);
             // The old pot is destroyed before a replacement is spawned, so only one pot is active.
-            ActivePot = PotSpawner.SpawnNewPot();
+            ActivePot = PotSpawner.SpawnNewPot(0);
 
             // Destroy all popcorn
             var popcornToDestroy = new List<Popcorn>(PopcornManager.Popcorns);
