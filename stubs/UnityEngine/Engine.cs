@@ -141,6 +141,15 @@ namespace UnityEngine
                 Step();
         }
 
+        /// <summary>Quits the player: OnApplicationQuit reaches every active script, then the preferences are saved.</summary>
+        public static void Quit()
+        {
+            foreach (Component component in Components.ToList())
+                if (component is MonoBehaviour behaviour && behaviour.isActiveAndEnabled)
+                    Send(behaviour, "OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+
         /// <summary>Ends every object, persistent ones too, and every timer: a new start of the player.</summary>
         public static void Reset()
         {
@@ -338,7 +347,7 @@ namespace UnityEngine
                 bool engineType = type.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || (!engineType && !field.IsPublic) || typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || (!engineType && !field.IsPublic) || typeof(Delegate).IsAssignableFrom(field.FieldType))
                         continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }
