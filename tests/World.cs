@@ -25,20 +25,37 @@ namespace Tests
         }
 
         /// <summary>A new launch with these saved preferences (no file), on the given platform and scene.</summary>
-        public static void Launch(bool viewedTutorial = true, bool mobile = false, string scene = "Main", int highScore = -1)
+        public static void Launch(bool viewedTutorial = true, bool mobile = false, string scene = "Main", int highScore = -1, string prefsFile = null)
         {
             Engine.Reset();
             Lines.Clear();
             PlayerPrefs.DeleteAll();
+            Engine.UsePrefsFile(prefsFile);
+            if (prefsFile == null)
+            {
+                // What GlobalSettings saved on an earlier launch: its defaults are set once a process.
+                PlayerPrefs.SetInt(GlobalSettings.SFXPropertyName, 1);
+                PlayerPrefs.SetInt(GlobalSettings.MusicPropertyName, 1);
+            }
             if (viewedTutorial)
-                PlayerPrefs.SetInt("ViewedTutorial", 1);
+                PlayerPrefs.SetInt(GlobalSettings.ViewedTutorialPropertyName, 1);
             if (highScore >= 0)
                 PlayerPrefs.SetInt(GlobalConstants.HighScoreKey, highScore);
-            // A new launch runs the settings' defaults again.
-            typeof(GlobalSettings).TypeInitializer.Invoke(null, null);
             Engine.SetPlatform(mobile);
             UnityEngine.Random.InitState(7);
             Engine.LoadScene(scene);
+            Step();
+        }
+
+        /// <summary>Runs a frame; when it loaded a scene, runs that scene's first frame too.</summary>
+        public static void Step()
+        {
+            string scene;
+            do
+            {
+                scene = Application.loadedLevelName;
+                Engine.Step();
+            } while (scene != Application.loadedLevelName);
         }
 
         public static T Find<T>() where T : UnityEngine.Object
@@ -56,7 +73,12 @@ namespace Tests
             Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
             Assert.True(button != null, "no active button " + name);
             button.onClick.Invoke();
-            Engine.Step();
+            Step();
+        }
+
+        public static string Label(Button button)
+        {
+            return button.GetComponentInChildren<Text>().text;
         }
 
         public static Text Text(string name)
@@ -64,28 +86,50 @@ namespace Tests
             return UnityEngine.Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == name);
         }
 
-        /// <summary>Starts a game from the main menu, with no burnt kernels unless asked.</summary>
+        /// <summary>Starts a game from the main menu, with no burnt kernels, or only burnt ones.</summary>
         public static GameManager Play(bool burnt = false)
         {
-            Click("PlayBtn");
-            Find<PopcornManager>().BurntKernelsProbability = burnt ? 1 : 0;
+            UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == "PlayBtn").onClick.Invoke();
+            Engine.Step();
+            var popcornManager = Find<PopcornManager>();
+            popcornManager.BurntKernelsProbability = popcornManager.BurntKernelsMinRatio = popcornManager.BurntKernelsMaxRatio = burnt ? 1 : 0;
             Run(1);
             return Find<GameManager>();
         }
 
-        /// <summary>Presses on the opening's left edge, moves to its right edge over a second and releases.</summary>
-        public static void PourAcross()
+        /// <summary>Presses on the opening's left edge, moves to its right edge over the given time, releases.</summary>
+        public static void PourAcross(float seconds = 1, Action everyFrame = null)
         {
             int[] opening = Program.Opening(Find<GameManager>().ActivePot);
             Engine.PointerDown(new Vector2(opening[0], opening[2]));
             Engine.Step();
-            for (int i = 1; i <= 60; i++)
+            int frames = (int)(seconds * 60);
+            for (int i = 1; i <= frames; i++)
             {
-                Engine.PointerMove(new Vector2(opening[0] + (opening[1] - opening[0]) * i / 60f, opening[2]));
+                Engine.PointerMove(new Vector2(opening[0] + (opening[1] - opening[0]) * (float)i / frames, opening[2]));
                 Engine.Step();
+                everyFrame?.Invoke();
             }
             Engine.PointerUp();
             Engine.Step();
+        }
+
+        /// <summary>Lifts a popcorn out of the pot through the top of its detector, then drops it on the table.</summary>
+        public static void Spill(Popcorn popcorn, bool throughTop = true)
+        {
+            Vector3 start = popcorn.transform.position;
+            popcorn.transform.position = start + new Vector3(0, throughTop ? 1 : -1, 0);
+            Engine.Step();
+            popcorn.transform.position = new Vector3(start.x, -0.5f, 0);
+            Engine.Step();
+        }
+
+        /// <summary>The poured popcorns that lie in a detector of the active pot.</summary>
+        public static List<Popcorn> DetectedPopcorns()
+        {
+            Pot pot = Find<GameManager>().ActivePot;
+            return Find<PopcornManager>().Popcorns.Where(p => pot.PopcornDetectors.Any(d =>
+                d.GetComponent<BoxCollider2D>().bounds.Intersects(p.GetComponent<BoxCollider2D>().bounds))).ToList();
         }
 
         /// <summary>Pours in the middle of the opening for the given time.</summary>
@@ -96,6 +140,13 @@ namespace Tests
             Run(seconds);
             Engine.PointerUp();
             Engine.Step();
+        }
+
+        public static void RunUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 60 * 30 && !condition(); i++)
+                Step();
+            Assert.True(condition());
         }
 
         public static void NoErrors()
