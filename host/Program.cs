@@ -105,7 +105,7 @@ namespace Host
         private static void Show()
         {
             Console.WriteLine("Scene " + Application.loadedLevelName);
-            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.color.a > 0 && t.transform.parent?.GetComponent<Button>() == null))
+            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.color.a > 0 && t.text != "" && t.transform.parent?.GetComponent<Button>() == null))
                 Console.WriteLine("Text {0}: {1}", text.name, text.text);
             foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
                 Console.WriteLine("Button {0} \"{1}\"", button.name, button.GetComponentInChildren<Text>()?.text);
