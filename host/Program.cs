@@ -81,7 +81,7 @@ namespace Host
         }
 
         /// <summary>Runs a frame; when it loaded a scene, runs that scene's first frame too.</summary>
-        private static void Step()
+        internal static void Step()
         {
             string scene;
             do

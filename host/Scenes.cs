@@ -33,16 +33,12 @@ namespace Host
             MakeCamera();
             var canvas = Ui<RectTransform>("Canvas", null);
 
-            var mainScreen = Ui<MainScreenManager>("MainScreenCanvas", canvas);
-            mainScreen.gameObject.AddComponent<CanvasGroup>();
-            mainScreen.gameObject.AddComponent<ScreenIntroAnimator>();
+            var mainScreen = Panel<MainScreenManager>("MainScreenCanvas", canvas);
             mainScreen.HighScoreText = Label("HighScoreText", mainScreen.transform, "");
             mainScreen.PlayBtn = Btn("PlayBtn", mainScreen.transform, "Play");
             mainScreen.SettingsBtn = Btn("SettingsBtn", mainScreen.transform, "Settings");
 
-            var settings = Ui<SettingsScreenManager>("SettingsCanvas", canvas);
-            settings.gameObject.AddComponent<CanvasGroup>();
-            settings.gameObject.AddComponent<ScreenIntroAnimator>();
+            var settings = Panel<SettingsScreenManager>("SettingsCanvas", canvas);
             settings.BackButton = Btn("BackButton", settings.transform, "Back");
             settings.SoundButton = Btn("SoundButton", settings.transform, "");
             settings.MusicButton = Btn("MusicButton", settings.transform, "");
@@ -415,6 +411,15 @@ namespace Host
         {
             GameObject go = Make(name, parent, 0, 0, true);
             return typeof(T) == typeof(RectTransform) ? go.GetComponent<T>() : go.AddComponent<T>();
+        }
+
+        /// <summary>A menu panel that fades in each time it opens.</summary>
+        private static T Panel<T>(string name, Transform parent) where T : Component
+        {
+            var panel = Ui<T>(name, parent);
+            panel.gameObject.AddComponent<CanvasGroup>();
+            panel.gameObject.AddComponent<ScreenIntroAnimator>();
+            return panel;
         }
 
         private static Text Label(string name, Transform parent, string text)

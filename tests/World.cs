@@ -50,12 +50,7 @@ namespace Tests
         /// <summary>Runs a frame; when it loaded a scene, runs that scene's first frame too.</summary>
         public static void Step()
         {
-            string scene;
-            do
-            {
-                scene = Application.loadedLevelName;
-                Engine.Step();
-            } while (scene != Application.loadedLevelName);
+            Program.Step();
         }
 
         public static T Find<T>() where T : UnityEngine.Object
