@@ -210,7 +210,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheStabilityCheckSlowsDownAfterACoverMovesAndTheFillIsNotPerfect()
+        public void TheStabilityCheckSlowsDownAfterACoverMovesOrAPopcornLeavesAndTheFillIsNotPerfect()
         {
             World.Launch();
             GameManager game = World.Play();
@@ -227,6 +227,14 @@ namespace Tests
             World.Run(15);
             Assert.Equal(1, game.ScoreManager.Multiplier);
             Assert.Equal(1, game.ScoreManager.Score);
+
+            // A popcorn that leaves the pot through the top slows it down too.
+            World.PourAcross();
+            while (evaluation.State != LevelStateManagerState.CheckingStability)
+                World.Step();
+            World.DetectedPopcorns()[0].transform.position += new Vector3(0, 1, 0);
+            World.Step();
+            Assert.Equal(evaluation.SlowDownFactor, evaluation.StabilityTimeScale);
             World.NoErrors();
         }
 
@@ -260,6 +268,35 @@ namespace Tests
             World.PourAcross();
             World.Run(15);
             Assert.Equal(2, game.ScoreManager.Score);
+            World.NoErrors();
+        }
+    
+        [Fact]
+        public void ContactsPlayEachHitSoundOnceAndIgnoreSoftOnes()
+        {
+            World.Launch();
+            GameManager game = World.Play();
+            PotCover cover = game.ActivePot.PotCovers[0];
+            var table = World.Find<SpillDetector>().GetComponent<Collider2D>();
+            var coverSound = cover.GetComponent<AudioSource>();
+
+            cover.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 0.5f)));
+            Assert.False(coverSound.isPlaying);
+            cover.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 3)));
+            Assert.True(coverSound.isPlaying);
+            coverSound.Stop();
+            cover.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 3)));
+            Assert.False(coverSound.isPlaying);
+
+            // A popcorn stays silent for its first two seconds.
+            World.PourAcross();
+            World.Run(1.2f);
+            var popcornHit = World.Find<PopcornManager>().Popcorns[0].GetComponent<PopcornHitAudio>();
+            popcornHit.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 3)));
+            Assert.True(popcornHit.TableHitAudioSource.isPlaying);
+            popcornHit.TableHitAudioSource.Stop();
+            popcornHit.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 3)));
+            Assert.False(popcornHit.TableHitAudioSource.isPlaying);
             World.NoErrors();
         }
     }

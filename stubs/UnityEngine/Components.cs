@@ -76,7 +76,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        [NonSerialized] public Vector2 RecordedForce;
+        [NonSerialized] internal Vector2 RecordedForce;
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
