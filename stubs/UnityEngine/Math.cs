@@ -24,8 +24,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public override string ToString() => string.Format("({0:F2}, {1:F2})", x, y);
     }
 
     public struct Vector3
@@ -60,8 +58,6 @@ namespace UnityEngine
         internal static Vector3 Unscale(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, b.z == 0 ? a.z : a.z / b.z);
 
         internal static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        public override string ToString() => string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     public struct Quaternion

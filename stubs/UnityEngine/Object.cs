@@ -43,11 +43,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         private static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.Destroyed;
