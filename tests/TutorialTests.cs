@@ -83,9 +83,8 @@ namespace Tests
         public void ATimeoutIsExplainedAsTooLittlePopcorn()
         {
             TutorialGameManager tutorial = StartTutorial();
-            var popcornManager = tutorial.PopcornManager;
             // Only burnt kernels from the next fill on: none pops, so the detection time runs out.
-            popcornManager.BurntKernelsProbability = popcornManager.BurntKernelsMinRatio = popcornManager.BurntKernelsMaxRatio = 1;
+            World.SetBurnt(tutorial.PopcornManager, true);
             FailOnce(tutorial);
             var reasons = new List<LevelOverReason>();
             tutorial.LevelEvaluationManager.LevelFinished += (sender, args) => reasons.Add(args.LevelOverReason);

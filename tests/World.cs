@@ -65,10 +65,16 @@ namespace Tests
 
         public static void Click(string name)
         {
+            Press(name);
+            Step();
+        }
+
+        /// <summary>Presses the active button of that name; its effects show from the next frame.</summary>
+        private static void Press(string name)
+        {
             Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
             Assert.True(button != null, "no active button " + name);
             button.onClick.Invoke();
-            Step();
         }
 
         public static string Label(Button button)
@@ -84,12 +90,17 @@ namespace Tests
         /// <summary>Starts a game from the main menu, with no burnt kernels, or only burnt ones.</summary>
         public static GameManager Play(bool burnt = false)
         {
-            UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == "PlayBtn").onClick.Invoke();
+            Press("PlayBtn");
             Engine.Step();
-            var popcornManager = Find<PopcornManager>();
-            popcornManager.BurntKernelsProbability = popcornManager.BurntKernelsMinRatio = popcornManager.BurntKernelsMaxRatio = burnt ? 1 : 0;
+            SetBurnt(Find<PopcornManager>(), burnt);
             Run(1);
             return Find<GameManager>();
+        }
+
+        /// <summary>From the next fill on, no kernel is burnt, or every kernel is.</summary>
+        public static void SetBurnt(PopcornManager popcornManager, bool burnt)
+        {
+            popcornManager.BurntKernelsProbability = popcornManager.BurntKernelsMinRatio = popcornManager.BurntKernelsMaxRatio = burnt ? 1 : 0;
         }
 
         /// <summary>Presses on the opening's left edge, moves to its right edge over the given time, releases.</summary>
