@@ -297,6 +297,59 @@ namespace Tests
             popcornHit.TableHitAudioSource.Stop();
             popcornHit.OnCollisionEnter2D(new Collision2D(table, new Vector2(0, 3)));
             Assert.False(popcornHit.TableHitAudioSource.isPlaying);
+
+            // A kernel rings on the pot body once, though Unity sends collisions to a disabled script.
+            var potBody = game.ActivePot.GetComponentsInChildren<BoxCollider2D>().First(c => c.CompareTag("PotBody"));
+            var kernelHit = World.Find<PopcornManager>().Popcorns[1].GetComponent<KernelHitAudio>();
+            kernelHit.OnCollisionEnter2D(new Collision2D(potBody, new Vector2(0, 3)));
+            Assert.True(kernelHit.MetalHitAudioSource.isPlaying);
+            kernelHit.MetalHitAudioSource.Stop();
+            World.Run(0.1f);
+            kernelHit.OnCollisionEnter2D(new Collision2D(potBody, new Vector2(0, 3)));
+            Assert.False(kernelHit.MetalHitAudioSource.isPlaying);
+            World.NoErrors();
+        }
+
+        [Fact]
+        public void AResetSoonAfterTheFillLeavesTheSpillDetectorsOnAndTheBackgroundFollowsAnyJump()
+        {
+            World.Launch();
+            GameManager game = World.Play();
+            World.PourAcross();
+            Assert.Equal(LevelStateManagerState.AwaitingDetection, game.LevelEvaluationManager.State);
+
+            game.LevelEvaluationManager.Reset();
+            World.Run(1);
+            Assert.True(World.Find<SpillDetector>() != null);
+
+            // A range past every tile still gets covered from end to end.
+            game.BackgroundManager.SetVisibilityRage(100, 110);
+            var tiles = game.BackgroundManager.GetComponentsInChildren<BoxCollider2D>();
+            Assert.Contains(tiles, t => t.bounds.min.x <= 100 && t.bounds.max.x >= 100);
+            Assert.Contains(tiles, t => t.bounds.min.x <= 110 && t.bounds.max.x >= 110);
+            World.NoErrors();
+        }
+
+        [Fact]
+        public void ASpawnedPotKeepsItsOwnMinimumScaleAndItsScaledDetectorLineIsCoveredWhole()
+        {
+            World.Launch();
+            GameManager game = World.Play();
+            Pot prefab = game.PotSpawner.SelectionPool[0];
+            prefab.MinScaleMultiplier = 0.9f;
+            PopcornDetectorGenerator generator = prefab.PopcornDetectorGenerators[0];
+            generator.transform.localScale = new Vector3(2, 1, 1);
+            generator.GetComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.5f);
+
+            for (int i = 1; i <= 10; i++)
+            {
+                Pot pot = game.PotSpawner.SpawnNewPot(20 * i);
+                Assert.InRange(pot.SizeScaler, 0.9f, 1f);
+                Bounds line = pot.PopcornDetectorGenerators[0].GetComponent<BoxCollider2D>().bounds;
+                var detectors = pot.PopcornDetectors.Select(d => d.GetComponent<BoxCollider2D>().bounds).ToList();
+                Assert.InRange(detectors.Min(d => d.min.x), line.min.x, line.min.x + 0.1f);
+                Assert.InRange(detectors.Max(d => d.max.x), line.max.x - 0.1f, line.max.x);
+            }
             World.NoErrors();
         }
     }

@@ -80,6 +80,36 @@ namespace Tests
             }
         }
 
+        private class ReadsTheVolumeManagerInAwake : MonoBehaviour
+        {
+            public void Awake()
+            {
+                Assert.True(VolumeManager.Instance != null);
+            }
+        }
+
+        [Fact]
+        public void AVolumeManagerFoundBeforeItsAwakeStillKeepsAndAppliesTheSettings()
+        {
+            var music = new AudioMixer();
+            music.SetFloat("MusicVolume", -5);
+            Engine.RegisterScene("EarlyVolumeRead", 3, () =>
+            {
+                new GameObject("Reader", typeof(ReadsTheVolumeManagerInAwake));
+                VolumeManager volume = new GameObject("VolumeManager").AddComponent<VolumeManager>();
+                volume.MusicAudioMixer = music;
+                volume.PopcornAudioMixer = volume.GeneralSFXAudioMixer = new AudioMixer();
+            });
+            World.Launch(scene: "EarlyVolumeRead");
+            Assert.Equal(-5, Volume(music, "MusicVolume"));
+
+            GlobalSettings.MusicEnabled = false;
+            Assert.Equal(-90, Volume(music, "MusicVolume"));
+            GlobalSettings.MusicEnabled = true;
+            Assert.Equal(-5, Volume(music, "MusicVolume"));
+            World.NoErrors();
+        }
+
         [Fact]
         public void BackAndEscapeReturnToTheMainPanel()
         {

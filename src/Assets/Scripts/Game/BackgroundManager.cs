@@ -35,7 +35,8 @@ namespace Assets.Scripts.Game
             {
                 foreach (BoxCollider2D background in _backgrounds)
                 {
-                    if (background.bounds.max.x < xMin)
+                    // The last tile always stays, as the one that new tiles are placed after.
+                    if (background.bounds.max.x < xMin && background != _backgrounds[_backgrounds.Count - 1])
                     {
                         // Tiles are collected first and removed from _backgrounds afterwards,
                         // because a list cannot change while foreach enumerates it.

@@ -35,6 +35,10 @@ namespace Assets.Scripts.Game
 
 		public void OnCollisionEnter2D (Collision2D coll)
 		{
+			// Unity still sends collisions to a disabled component, so a kernel that was disabled
+			// after its metal hit is silenced here.
+			if (!enabled)
+				return;
 			// Ignores collisions during StartDelay after spawn.
 			if (Time.time - _startTime < StartDelay)
 				return;

@@ -230,9 +230,11 @@ namespace Assets.Scripts.Game
 
         public void Reset()
         {
-            // Cancels a pending hide from the previous round so it cannot fire after the new pot
-            // is set.
+            // Cancels a pending hide, show or enable from the previous round so it cannot fire
+            // after the new pot is set; the spill detectors are enabled below instead.
             CancelInvoke("HidePopcornDetectors");
+            CancelInvoke("ShowMissingPopcornDetectors");
+            CancelInvoke("EnableSpillDetectors");
             //unhook
             if (_pot != null)
             {
@@ -249,6 +251,8 @@ namespace Assets.Scripts.Game
                 {
                     spillDetector.SpilledPopcornDetected -= TableOnSpilledPopcornDetected;
                     spillDetector.PotCoverDetected -= TableOnPotCoverDetected;
+                    // An inactive detector would be missed by the next round's search.
+                    spillDetector.gameObject.SetActive(true);
                 }
                 _spillDetectors.Clear();
             }

@@ -13,8 +13,9 @@ namespace Assets.Scripts.Game
             // One detector per world unit of collider width, rounded, never fewer than one; e.g.
             // size 4 at lossy scale 1.5 gives 6 detectors.
             var numberOfDetetectors = Mathf.RoundToInt(Mathf.Max(_detectorCollider.size.x * transform.lossyScale.x, 1));
-            // Width is in local units of this collider, while the count used world scale.
-            var widthOfEach = _detectorCollider.size.x / numberOfDetetectors;
+            // Width is in the parent's units, where the detectors are placed: the collider's size
+            // times this object's own scale.
+            var widthOfEach = _detectorCollider.size.x * transform.localScale.x / numberOfDetetectors;
             var detecors = new List<PopcornDetector>(numberOfDetetectors);
 
 
@@ -27,7 +28,7 @@ namespace Assets.Scripts.Game
                 newDetector.GetComponent<BoxCollider2D>().size = new Vector2(widthOfEach*0.9f, 1);
                 // Centres each detector in its slot: left edge plus (i + 0.5) widths, so with
                 // width 6 and 3 detectors the x offsets are -2, 0 and 2.
-                newDetector.transform.localPosition = new Vector3(_detectorCollider.transform.localPosition.x + (-_detectorCollider.size.x / 2) + ((i + 1) * widthOfEach) - widthOfEach * 0.5f,
+                newDetector.transform.localPosition = new Vector3(_detectorCollider.transform.localPosition.x + (-_detectorCollider.size.x * transform.localScale.x / 2) + ((i + 1) * widthOfEach) - widthOfEach * 0.5f,
                     transform.localPosition.y,
                     newDetector.transform.localPosition.z);
 

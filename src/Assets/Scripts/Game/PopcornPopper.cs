@@ -72,6 +72,8 @@ namespace Assets.Scripts.Game
             {
                 _poppingTween.Kill();
             }
+            // A slow-pop coroutine from the previous call would otherwise pop this list too.
+            StopCoroutine("PopRemainingPopcorns");
             foreach (var popcorn in popcorns)
             {
                 if (popcorn.Type == PopcornType.Burnt)

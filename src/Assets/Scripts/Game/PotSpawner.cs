@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game
 
         protected virtual float GetPotScaler(float minScale)
         {
-            minScale = Mathf.Min(minScale, GlobalConstants.MinPotScale);
+            minScale = Mathf.Max(minScale, GlobalConstants.MinPotScale);
             return Random.Range((float) Math.Min(minScale, 1f), 1f);
         }
 

@@ -34,11 +34,12 @@ namespace Assets.Scripts.General
 
         /// <summary>
         /// The first instance persists across scenes and records each mixer's starting volume as
-        /// its "on" level. Later copies destroy themselves, so only one subscribes.
+        /// its "on" level. Later copies destroy themselves, so only one subscribes. The instance
+        /// may already be this one, found by an Instance call made before this Awake.
         /// </summary>
         public void Awake()
         {
-            if (_instance == null)
+            if (_instance == null || _instance == this)
             {
                 _instance = this;
                 DontDestroyOnLoad(this);
