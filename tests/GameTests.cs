@@ -323,7 +323,7 @@ namespace Tests
             Assert.True(World.Find<SpillDetector>() != null);
 
             // A range past every tile still gets covered from end to end.
-            game.BackgroundManager.SetVisibilityRage(100, 110);
+            game.BackgroundManager.SetVisibilityRange(100, 110);
             var tiles = game.BackgroundManager.GetComponentsInChildren<BoxCollider2D>();
             Assert.Contains(tiles, t => t.bounds.min.x <= 100 && t.bounds.max.x >= 100);
             Assert.Contains(tiles, t => t.bounds.min.x <= 110 && t.bounds.max.x >= 110);

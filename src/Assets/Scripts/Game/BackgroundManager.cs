@@ -17,7 +17,7 @@ namespace Assets.Scripts.Game
         /// Tiles are only removed on the left and added on the right, so the range is expected to
         /// move toward larger x between calls.
         /// </summary>
-        public void SetVisibilityRage(float xMin, float xMax)
+        public void SetVisibilityRange(float xMin, float xMax)
         {
             //First time, create the first one before the starting point
             if (_backgrounds.Count == 0)

@@ -144,7 +144,7 @@ namespace Assets.Scripts.Game
 
             // Covers from the current camera's left edge to the new level's right edge, so the
             // background is already there while the camera moves.
-            BackgroundManager.SetVisibilityRage(
+            BackgroundManager.SetVisibilityRange(
                 Camera.main.transform.position.x - GlobalConstants.ScreenAreaInUnits.size.x/2,
                 xStart + GlobalConstants.ScreenAreaInUnits.size.x/2);
             CurrentStove = StoveManager.AddNewStove(xStart);

@@ -115,7 +115,7 @@ namespace Assets.Scripts.Tutorial
             LevelEvaluationManager.Reset();
 
             // Move background to the view the stove
-            BackgroundManager.SetVisibilityRage(
+            BackgroundManager.SetVisibilityRange(
                 Camera.main.transform.position.x - GlobalConstants.ScreenAreaInUnits.size.x / 2,
                 GlobalConstants.ScreenAreaInUnits.size.x / 2);
 
