@@ -12,14 +12,14 @@ namespace Assets.Scripts.Game
             _detectorCollider = GetComponent<BoxCollider2D>();
             // One detector per world unit of collider width, rounded, never fewer than one; e.g.
             // size 4 at lossy scale 1.5 gives 6 detectors.
-            var numberOfDetetectors = Mathf.RoundToInt(Mathf.Max(_detectorCollider.size.x * transform.lossyScale.x, 1));
+            var numberOfDetectors = Mathf.RoundToInt(Mathf.Max(_detectorCollider.size.x * transform.lossyScale.x, 1));
             // Width is in the parent's units, where the detectors are placed: the collider's size
             // times this object's own scale.
-            var widthOfEach = _detectorCollider.size.x * transform.localScale.x / numberOfDetetectors;
-            var detecors = new List<PopcornDetector>(numberOfDetetectors);
+            var widthOfEach = _detectorCollider.size.x * transform.localScale.x / numberOfDetectors;
+            var detectors = new List<PopcornDetector>(numberOfDetectors);
 
 
-            for (int i = 0; i < numberOfDetetectors; i++)
+            for (int i = 0; i < numberOfDetectors; i++)
             {
                 var newDetector = Instantiate(PopcornDetectorPrefab);
                 newDetector.transform.SetParent(transform.parent);
@@ -32,10 +32,10 @@ namespace Assets.Scripts.Game
                     transform.localPosition.y,
                     newDetector.transform.localPosition.z);
 
-                detecors.Add(newDetector);
+                detectors.Add(newDetector);
             }
 
-            return detecors;
+            return detectors;
         }
 
 
