@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game
             AmbientAudioSource.clip = AmbientAudioClip;
             AmbientAudioSource.Play();
             //Invoke music when score exceeds some value
-            GameManager.ScoreManager.ScoreChanged += OnScoreCounterChanged;
+            GameManager.ScoreManager.ScoreChanged += ScoreManagerOnScoreChanged;
             //Smooth sound removal when the level is over
             GameManager.GameOver += GameManagerOnGameOver;
         }
@@ -41,12 +41,12 @@ namespace Assets.Scripts.Game
             ActivateAmbience();
         }
 
-        private void OnScoreCounterChanged(object sender, ValueChangedEventArgs args)
+        private void ScoreManagerOnScoreChanged(object sender, ValueChangedEventArgs args)
         {
             if (args.NewValue >= MusicStartScore)
             {
                 //Unsubscribe, no need for this.
-                GameManager.ScoreManager.ScoreChanged -= OnScoreCounterChanged;
+                GameManager.ScoreManager.ScoreChanged -= ScoreManagerOnScoreChanged;
                 //Play a random clip
                 MusicAudioSource.clip = MusicAudioClips[Random.Range(0, MusicAudioClips.Count)];
                 MusicAudioSource.volume = 0;

@@ -18,10 +18,10 @@ namespace Assets.Scripts.Game
         {
             PotCoversOriginalPosition = new List<PotCoverOriginalPosition>(3);
 
-            GameManager.SwitchedToNewLevel += PotSpawnerOnActivePotChanged;
+            GameManager.SwitchedToNewLevel += GameManagerOnSwitchedToNewLevel;
         }
 
-        private void PotSpawnerOnActivePotChanged(object sender, EventArgs eventArgs)
+        private void GameManagerOnSwitchedToNewLevel(object sender, EventArgs eventArgs)
         {
             // Cleared first so only the current pot's covers are ever compared.
             PotCoversOriginalPosition.Clear();
