@@ -121,9 +121,9 @@ namespace Assets.Scripts.Game
 				if (activeTouch.fingerId == _activeFingerID)
 					break;
 			}
-			var worldPosition = Camera.main.ScreenToWorldPoint (activeTouch.position).x;
+			var worldX = Camera.main.ScreenToWorldPoint (activeTouch.position).x;
 			return new Vector2(Mathf.Lerp (GameManager.ActivePot.TouchSpawnRegion.bounds.min.x , GameManager.ActivePot.TouchSpawnRegion.bounds.max.x,
-			                 (worldPosition - Camera.main.transform.position.x + GlobalConstants.ScreenAreaInUnits.size.x / 2f) / GlobalConstants.ScreenAreaInUnits.size.x),
+			                 (worldX - Camera.main.transform.position.x + GlobalConstants.ScreenAreaInUnits.size.x / 2f) / GlobalConstants.ScreenAreaInUnits.size.x),
 			                             GameManager.ActivePot.SpawnPoint.position.y);
 		}
 	}

@@ -13,11 +13,11 @@ namespace Assets.Scripts.Game
         {
             // Example: target height 3, bounds height 2 at scale 1 gives 1 extra unit to add to
             // the mid section.
-            var unresizableBodyHeight = height - Bounds.size.y * this.transform.localScale.y; // Portion of the collider that should not be resized at all 
+            var extraHeight = height - Bounds.size.y * this.transform.localScale.y; // Height to add to the mid section, or to take off it when negative
             var scaledMidBodyHeight = MidBodySection.size.y * this.transform.lossyScale.y; // For scaling calculations, we need the scaled mid bodies height. 
             // Clamped at 0.2 so a small target can't shrink the mid section to zero or a negative
             // height.
-            var midBodyRequiredHeight = Mathf.Max(scaledMidBodyHeight + unresizableBodyHeight, 0.2f);
+            var midBodyRequiredHeight = Mathf.Max(scaledMidBodyHeight + extraHeight, 0.2f);
             MidBodySection.transform.localScale = new Vector3(1, (midBodyRequiredHeight / scaledMidBodyHeight), 1); // Enlarge mid body.
             
             float offset = 0.03f; // Offset to eliminate gaps between edges.
