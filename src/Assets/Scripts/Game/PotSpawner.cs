@@ -90,9 +90,8 @@ namespace Assets.Scripts.Game
             // 4.725×8.4 and a 2×4 pot give min(2.3625, 2.1) = 2.1 times minScale.
             float potScaler =
                 minScale*
-                (float)
-                    Math.Min(_potBounds.size.x/pot.Bounds.size.x,
-                        _potBounds.size.y/pot.Bounds.size.y);
+                Math.Min(_potBounds.size.x/pot.Bounds.size.x,
+                    _potBounds.size.y/pot.Bounds.size.y);
 
             pot.Initialize(new Vector3(potScaler, potScaler, 1f), minScale);
 
@@ -118,7 +117,7 @@ namespace Assets.Scripts.Game
         protected virtual float GetPotScaler(float minScale)
         {
             minScale = Mathf.Max(minScale, GlobalConstants.MinPotScale);
-            return Random.Range((float) Math.Min(minScale, 1f), 1f);
+            return Random.Range(Math.Min(minScale, 1f), 1f);
         }
 
         private void ScoreManagerOnScoreChanged(object sender, ValueChangedEventArgs valueChangedEventArgs)

@@ -18,10 +18,10 @@ namespace Assets.Scripts.General
         {
             // Orthographic view height is 2 * orthographicSize and width is height * aspect. For
             // example, size 5 and aspect 0.5625 give 5.625 x 10 units.
-            Vector2 unitsSizeVector = new Vector2(UnityEngine.Camera.main.aspect * UnityEngine.Camera.main.orthographicSize * 2, UnityEngine.Camera.main.orthographicSize * 2);
+            Vector2 unitsSizeVector = new Vector2(Camera.main.aspect * Camera.main.orthographicSize * 2, Camera.main.orthographicSize * 2);
             Rect area = new Rect(
-                UnityEngine.Camera.main.transform.position.x - unitsSizeVector.x / 2,
-                UnityEngine.Camera.main.transform.position.y - unitsSizeVector.y / 2,
+                Camera.main.transform.position.x - unitsSizeVector.x / 2,
+                Camera.main.transform.position.y - unitsSizeVector.y / 2,
                 unitsSizeVector.x,
                 unitsSizeVector.y);
             

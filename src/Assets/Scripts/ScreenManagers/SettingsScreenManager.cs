@@ -57,7 +57,7 @@ namespace Assets.Scripts.ScreenManagers
             // destroyed panel.
             GlobalSettings.PropertyChanged += GlobalSettingsOnPropertyChanged;
 
-            SoundButton.GetComponent<Button>().onClick.AddListener(() =>
+            SoundButton.onClick.AddListener(() =>
             {
                 Click.Instance.Play();
                 GlobalSettings.SFXEnabled = !GlobalSettings.SFXEnabled;
@@ -66,7 +66,7 @@ namespace Assets.Scripts.ScreenManagers
                 RefreshBtnTexts();
             });
 
-            MusicButton.GetComponent<Button>().onClick.AddListener(() =>
+            MusicButton.onClick.AddListener(() =>
             {
                 Click.Instance.Play();
                 GlobalSettings.MusicEnabled = !GlobalSettings.MusicEnabled;

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Tutorial
 
         public AudioClip FaultAudioClip;
 
-        public Assets.Scripts.Game.PopcornManager PopcornManager;
+        public PopcornManager PopcornManager;
 
         private Tween _fingerColorTween;
 
