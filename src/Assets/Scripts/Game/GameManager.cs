@@ -48,9 +48,7 @@ namespace Assets.Scripts.Game
             _prevLevelPopcorns = new List<Popcorn>(GlobalConstants.MaxPopcorns);
             //High score
             if (PlayerPrefs.HasKey(GlobalConstants.HighScoreKey))
-                HighScoreText.text = "Top " + (PlayerPrefs.HasKey(GlobalConstants.HighScoreKey)
-                                         ? PlayerPrefs.GetInt(GlobalConstants.HighScoreKey)
-                                         : 0);
+                HighScoreText.text = "Top " + PlayerPrefs.GetInt(GlobalConstants.HighScoreKey);
             else
                 HighScoreText.gameObject.SetActive(false);
             //Event subscription

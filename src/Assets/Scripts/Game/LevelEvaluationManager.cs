@@ -28,10 +28,7 @@ namespace Assets.Scripts.Game
         public event EventHandler StabilityCheckTimeScaleChanged;
         public event EventHandler StateChanged;
 
-        /// <summary>
-        /// The ternary only ever returns Count, since a list count is never negative.
-        /// </summary>
-        public int SpilledPopcorns => _spilledObjects.Count > 0 ? _spilledObjects.Count : 0;
+        public int SpilledPopcorns => _spilledObjects.Count;
 
         private float _passedDetectionTime = 0;
         private float _passedHoldTime = 0;
