@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Playing a level, the game over and the online score (jobs 3, 4 and 5).</summary>
+    /// <summary>Playing a level, the game over and the online score.</summary>
     public class GameTests
     {
         private static List<LevelOverReason> WatchGameOver(GameManager game)

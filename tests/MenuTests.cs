@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The main menu, the settings panel and the banner (jobs 1, 2 and 9).</summary>
+    /// <summary>The main menu, the settings panel and the banner.</summary>
     public class MenuTests
     {
         private static float Volume(AudioMixer mixer, string parameter)

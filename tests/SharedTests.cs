@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The message box and the saved player data (jobs 7 and 8).</summary>
+    /// <summary>The message box and the saved player data.</summary>
     public class SharedTests
     {
         private static MessageBox Show(MessageBoxButtons buttons, List<DialogResult> answers)

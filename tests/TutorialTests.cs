@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The tutorial scene's walk-through (job 6).</summary>
+    /// <summary>The tutorial scene's walk-through.</summary>
     public class TutorialTests
     {
         private static TutorialGameManager StartTutorial()
