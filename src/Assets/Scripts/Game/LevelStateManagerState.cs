@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Game
 {
     /// <summary>
-    /// States for the LevelStateManager
+    /// States of the LevelEvaluationManager
     /// </summary>
     public enum LevelStateManagerState
     {
