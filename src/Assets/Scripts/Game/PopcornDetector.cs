@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.General;
 using UnityEngine;
@@ -26,7 +27,7 @@ namespace Assets.Scripts.Game
         public bool IsVerificationEnabled;
 
         private readonly float _triggerStayDuration = 1.2f;
-        private System.Collections.Generic.List<DetectedPopcorn> _detectedPopcorns = new System.Collections.Generic.List<DetectedPopcorn>(5); 
+        private List<DetectedPopcorn> _detectedPopcorns = new List<DetectedPopcorn>(5); 
 
         public bool IsVerificationSuccessful { get; private set; }
         public PopcornDetectorVisualizer Visualizer { get; private set; }
