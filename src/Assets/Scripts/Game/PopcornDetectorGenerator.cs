@@ -15,7 +15,8 @@ namespace Assets.Scripts.Game
             var numberOfDetectors = Mathf.RoundToInt(Mathf.Max(_detectorCollider.size.x * transform.lossyScale.x, 1));
             // Width is in the parent's units, where the detectors are placed: the collider's size
             // times this object's own scale.
-            var widthOfEach = _detectorCollider.size.x * transform.localScale.x / numberOfDetectors;
+            var lineWidth = _detectorCollider.size.x * transform.localScale.x;
+            var widthOfEach = lineWidth / numberOfDetectors;
             var detectors = new List<PopcornDetector>(numberOfDetectors);
 
 
@@ -28,7 +29,7 @@ namespace Assets.Scripts.Game
                 newDetector.GetComponent<BoxCollider2D>().size = new Vector2(widthOfEach*0.9f, 1);
                 // Centres each detector in its slot: left edge plus (i + 0.5) widths, so with
                 // width 6 and 3 detectors the x offsets are -2, 0 and 2.
-                newDetector.transform.localPosition = new Vector3(_detectorCollider.transform.localPosition.x + (-_detectorCollider.size.x * transform.localScale.x / 2) + ((i + 1) * widthOfEach) - widthOfEach * 0.5f,
+                newDetector.transform.localPosition = new Vector3(_detectorCollider.transform.localPosition.x + (-lineWidth / 2) + ((i + 1) * widthOfEach) - widthOfEach * 0.5f,
                     transform.localPosition.y,
                     newDetector.transform.localPosition.z);
 
